@@ -53,7 +53,8 @@ namespace DorroRo.WinIEClient.Tests
 		[Fact]
 		public void ClientErrorHoldsItsMessageAndCountThroughXml()
 		{
-			Assert.Equal(("", 0), (new ClientError().Message, new ClientError().Count));
+			ClientError empty = new ClientError();
+			Assert.Equal(("", 0), (empty.Message, empty.Count));
 			ClientError error = new ClientError("disk full");
 			Assert.Equal(("disk full", 1), (error.Message, error.Count));
 			XmlSerializer serializer = new XmlSerializer(typeof(ClientError));
