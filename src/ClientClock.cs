@@ -19,27 +19,27 @@ namespace DorroRo.WinIEClient
 			{
 				// Lock-free subscribe: retry the swap until no other thread replaced the delegate
 				// in between, so no handler is lost.
-				OnExceptionEventHandler onExceptionEventHandler = OnExceptionEvent;
-				OnExceptionEventHandler onExceptionEventHandler2;
+				OnExceptionEventHandler current = OnExceptionEvent;
+				OnExceptionEventHandler expected;
 				do
 				{
-					onExceptionEventHandler2 = onExceptionEventHandler;
-					OnExceptionEventHandler value2 = (OnExceptionEventHandler)Delegate.Combine(onExceptionEventHandler2, value);
-					onExceptionEventHandler = System.Threading.Interlocked.CompareExchange(ref OnExceptionEvent, value2, onExceptionEventHandler2);
+					expected = current;
+					OnExceptionEventHandler updated = (OnExceptionEventHandler)Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref OnExceptionEvent, updated, expected);
 				}
-				while ((object)onExceptionEventHandler != onExceptionEventHandler2);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				OnExceptionEventHandler onExceptionEventHandler = OnExceptionEvent;
-				OnExceptionEventHandler onExceptionEventHandler2;
+				OnExceptionEventHandler current = OnExceptionEvent;
+				OnExceptionEventHandler expected;
 				do
 				{
-					onExceptionEventHandler2 = onExceptionEventHandler;
-					OnExceptionEventHandler value2 = (OnExceptionEventHandler)Delegate.Remove(onExceptionEventHandler2, value);
-					onExceptionEventHandler = System.Threading.Interlocked.CompareExchange(ref OnExceptionEvent, value2, onExceptionEventHandler2);
+					expected = current;
+					OnExceptionEventHandler updated = (OnExceptionEventHandler)Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange(ref OnExceptionEvent, updated, expected);
 				}
-				while ((object)onExceptionEventHandler != onExceptionEventHandler2);
+				while ((object)current != expected);
 			}
 		}
 
