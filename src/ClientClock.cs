@@ -80,10 +80,9 @@ namespace DorroRo.WinIEClient
 				catch (Exception ex)
 				{
 					Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-					Exception e = ex;
 					// Errors go to subscribers instead of the caller; with none subscribed they
 					// are dropped.
-					OnExceptionEvent?.Invoke(e);
+					OnExceptionEvent?.Invoke(ex);
 					Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 				}
 			}
