@@ -19,9 +19,6 @@ namespace DorroRo.WinIEClient
 		
 		public ClientError( string message )
 		{
-			Count = 0;
-			Message = "";
-			
 			// Built from a message, so it counts as its first occurrence.
 			Message = message;
 			Count = 1;
